@@ -1,0 +1,24 @@
+using UnityEngine;
+using System.Collections;
+
+[AddComponentMenu("Shooting/DestroyAfterTime")]
+public class DestroyAfterTime : MonoBehaviour 
+{
+	/// <summary>
+	/// The lifetime in seconds.
+	/// </summary>
+	float timeLeft = 4f;
+	
+	//Starts coroutine to self destruct..
+	void Start()
+	{
+		StartCoroutine(TimeToDestroy());	
+	}
+	
+	//Destroys object after 4 seconds
+	IEnumerator TimeToDestroy()
+	{
+		yield return new WaitForSeconds(timeLeft);
+		Destroy(gameObject);
+	}
+}

@@ -1,0 +1,6 @@
+using UnityEngine;
+
+[AddComponentMenu("PlanetScripts/Venus")]
+public class Venus : PlanetBase 
+{
+}
