@@ -664,7 +664,7 @@ public class BattleController : MonoBehaviour
 	{
 		// Type advantage is ignored in single player mode and contributes nothing to the damage
 		// multiplier.
-		if (GameManager.Instance.type == GameManager.Control.Single)
+		if (GameManager.Instance.type == GameManager.GameType.SinglePlayer)
 		{
 			// Not used when in single player mode
 			return 0f;

@@ -64,7 +64,7 @@ public class CharacterSelectPanel : MonoBehaviour
 		ObjectManager.Set_Active(backButton, false);
 		ObjectManager.Set_Active(playerTwoSelect, false);
 		
-		GameManager.Instance.controller.SetSelectButtonMethod(this, "Select");
+		GameManager.Instance.controller.SetSelectButtonMethod(this, "SelectPlanet");
 		GameManager.Instance.controller.SetBackButtonMethod(this, "Back");
 
 		nav.pInput = MenuNavigation.PlayerInput.Player1;

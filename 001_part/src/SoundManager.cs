@@ -1,0 +1,108 @@
+using UnityEngine;
+using System.Collections.Generic;
+
+/// <summary>
+/// The game manager's sound player, on SoundManagerJS's pool of sources: a clip is found by name
+/// and played on a free source, and the calls below act on the source that holds a clip.
+/// </summary>
+[AddComponentMenu("Utils/Sound/SoundManager")]
+public class SoundManager : SoundManagerJS
+{
+    static SoundManager mInstance;
+
+    // Volume change per frame of each fading source: below 0 fades out, above 0 fades in.
+    Dictionary<AudioSource, float> mFades = new Dictionary<AudioSource, float>();
+
+    public static new SoundManager Instance
+    {
+        get
+        {
+            if (mInstance == null)
+                mInstance = GMBase.InstanceBase.GetComponent<SoundManager>();
+
+            return mInstance;
+        }
+    }
+
+    public void Play(string clip, bool loop)
+    {
+        AudioSource source = GetAvailableSource();
+        if (source != null)
+        {
+            source.clip = GetClip(clip);
+            source.loop = loop;
+            if (source.clip != null)
+                source.Play();
+        }
+    }
+
+    public void Stop(string clip)
+    {
+        AudioSource source = CurrentSource(clip);
+        if (source != null)
+            source.Stop();
+    }
+
+    public void StopAllSources()
+    {
+        for (int i = 0; i < source.Length; i++)
+        {
+            if (source[i] != null)
+                source[i].Stop();
+        }
+    }
+
+    public void ClearAllSources()
+    {
+        StopAllSources();
+        mFades.Clear();
+
+        for (int i = 0; i < source.Length; i++)
+        {
+            if (source[i] != null)
+                source[i].clip = null;
+        }
+    }
+
+    public void FadeOut(string clip, float step)
+    {
+        AudioSource source = CurrentSource(clip);
+        if (source != null)
+            mFades[source] = -step;
+    }
+
+    public void FadeIn(string clip, float step)
+    {
+        AudioSource source = CurrentSource(clip);
+        if (source == null || !source.isPlaying)
+        {
+            if (source != null)
+                source.Play();
+            else
+                Play(clip);
+
+            source = CurrentSource(clip);
+        }
+
+        if (source != null)
+            mFades[source] = step;
+    }
+
+    void Update()
+    {
+        foreach (AudioSource source in new List<AudioSource>(mFades.Keys))
+        {
+            source.volume = Mathf.Clamp01(source.volume + mFades[source]);
+
+            if (source.volume <= 0f)
+            {
+                source.Stop();
+                mFades.Remove(source);
+            }
+            else if (source.volume >= 1f)
+            {
+                mFades.Remove(source);
+            }
+        }
+    }
+}
