@@ -1,3 +1,5 @@
+using System;
+using System.IO;
 using UnityEngine;
 using Xunit;
 
@@ -26,5 +28,23 @@ public class StartTests : WorldTest
         Assert.Null(SoundManager.Instance.CurrentSource("Boss_Demo"));
         Assert.True(GameManager.Instance.skipMenuIntro);
         Assert.Equal(2, log.ToString().Split("Level requested: Menu").Length - 1);
+    }
+
+    [Fact]
+    public void TheStartRunsAFrameALineUntilTheInputEnds()
+    {
+        TextReader stdin = Console.In;
+        Console.SetIn(new StringReader("Escape\n\n"));
+        try
+        {
+            Program.Main();
+        }
+        finally
+        {
+            Console.SetIn(stdin);
+        }
+
+        Assert.Equal(2, Time.frameCount);
+        Assert.Equal("Level requested: Menu\nGame manager up: _GameManager\nLevel requested: Menu\n", log.ToString().Replace("\r", ""));
     }
 }

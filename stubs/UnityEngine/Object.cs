@@ -44,7 +44,7 @@ namespace UnityEngine
             if (original == null) throw new ArgumentException("The Object you want to instantiate is null.");
             GameObject source = original is Component c ? c.gameObject : (GameObject)original;
 
-            var map = new Dictionary<Object, Object>();
+            var map = new Dictionary<Object, Object>(ReferenceEqualityComparer.Instance);
             Engine.building++;
             GameObject copy = CloneTree(source, map);
             copy.name = source.name + "(Clone)";
