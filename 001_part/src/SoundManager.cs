@@ -97,6 +97,7 @@ public class SoundManager : SoundManagerJS
             if (source.volume <= 0f)
             {
                 source.Stop();
+                source.volume = 1f;
                 mFades.Remove(source);
             }
             else if (source.volume >= 1f)
