@@ -44,6 +44,7 @@ public class SoundTests : WorldTest
         Assert.Equal(0.5f, credits.volume, 3);
         Frames(2);
         Assert.False(credits.isPlaying);
+        Assert.Equal(1f, credits.volume);
         Assert.Equal(1f, sound.CurrentSource("Boss_Demo").volume);
 
         sound.FadeIn("Credits", 0.5f);

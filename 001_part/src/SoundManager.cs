@@ -74,14 +74,18 @@ public class SoundManager : SoundManagerJS
     public void FadeIn(string clip, float step)
     {
         AudioSource source = CurrentSource(clip);
+        // A clip that isn't playing starts silent and rises from there.
         if (source == null || !source.isPlaying)
         {
-            if (source != null)
-                source.Play();
-            else
+            if (source == null)
                 Play(clip);
 
             source = CurrentSource(clip);
+            if (source != null)
+            {
+                source.volume = 0f;
+                source.Play();
+            }
         }
 
         if (source != null)
@@ -94,6 +98,7 @@ public class SoundManager : SoundManagerJS
         {
             source.volume = Mathf.Clamp01(source.volume + mFades[source]);
 
+            // A faded-out source goes back to the pool at full volume for the next clip.
             if (source.volume <= 0f)
             {
                 source.Stop();
