@@ -232,6 +232,7 @@ public class MenuController : MonoBehaviour
             tojamAlpha = 0f;
             // Reaching 0 hands over to the team logo fade through WaitForTOJAM with other set to
             // true.
+            canChangeTOJAM = false;
             WaitTOJAM(0f, true);
         }
 
