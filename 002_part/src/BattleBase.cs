@@ -108,7 +108,7 @@ public class BattleBase : MonoBehaviour
 
         // The cooldown value is the turnCounter at which the attack frees up. Once that turn is
         // reached, the used flag is cleared before the check below.
-        if (screenOne.GetAttackUsed(attack - 1) && screenOne.turnCounter == screenOne.GetCooldown(attack - 1))
+        if (screenOne.GetAttackUsed(attack - 1) && screenOne.turnCounter >= screenOne.GetCooldown(attack - 1))
         {
             screenOne.SetCooldown(attack - 1, 0);
             screenOne.SetAttackUsed(attack - 1, false);

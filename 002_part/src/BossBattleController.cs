@@ -98,6 +98,7 @@ public class BossBattleController : BattleBase
 			battleOne.boss.localPosition = new Vector3(10f, battleOne.boss.localPosition.y, battleOne.boss.localPosition.z);
 			battleOne.playerBar.Instant(GameManager.Instance.playerHealthFromShoot);
 			battleOne.bossBar.Instant(1f); // boss has full health
+			NextState = BattleState.PlayerTurn;
 			ChangeState(BattleState.PlayerTurn);
 		} else if (IsVictory() || IsDeath() || IsNextLevel())
 			return;
@@ -374,9 +375,9 @@ public class BossBattleController : BattleBase
 
 	IEnumerator BossTurn()
 	{
-		int max = battleOne.planetTwo.attacks.Length;
+		int max = battleOne.planetTwo.attacks.Length + 1;
 		// Attacks are numbered from 1 and indexed as attack - 1. The upper bound of the int Range
-		// is exclusive, so with max = 4 only attacks 1 to 3 can be drawn.
+		// is exclusive, so max is one past the last attack.
 		int attack = Random.Range(1, max);
 		int count = 0;
 
