@@ -2,6 +2,7 @@
 // as the scene would hold them and drive frames and keys.
 using System;
 using System.IO;
+using System.Linq;
 using UnityEngine;
 using Xunit;
 
@@ -84,5 +85,50 @@ public static class Layout
         GameManager gm = GameManager.Instance;
         Engine.Frame();
         return gm;
+    }
+
+    // The Menu scene: the controller with its intro art, screen buttons, panel managers and the
+    // navigations on the "MainButtons" and "PlayButtons" panels. It stays inactive until the caller
+    // has put its own panels under panelManager and activates it.
+    public static MenuController Menu()
+    {
+        GameObject root = Root("Menu");
+        root.AddComponent<AddSceneOnLoad>();
+        MenuController mc = root.AddComponent<MenuController>();
+        mc.TOJAM = Add<Sprite>(root, "TOJAM");
+        mc.presents = Add<SpriteText>(root, "Presents");
+        mc.logo = Add<Sprite>(root, "Logo");
+        mc.logoText = Add<SpriteText>(root, "LogoText");
+        mc.goat = Child(root, "Goat", 0f, -14f).transform;
+        mc.aButton = Button(root, "A_Button");
+        mc.bButton = Button(root, "B_Button");
+        mc.panelManager = Add<UIPanelManager>(root, "Panels");
+        mc.gameLogo = Add<Sprite>(Child(mc.panelManager.gameObject, "TitleScreen"), "GameLogo");
+        mc.secondaryPanelManager = Add<UIPanelManager>(root, "Buttons");
+        mc.nav = Nav(Child(mc.secondaryPanelManager.gameObject, "MainButtons"), 1, 4);
+        mc.secondaryNav = Nav(Child(mc.secondaryPanelManager.gameObject, "PlayButtons"), 1, 3);
+        return mc;
+    }
+
+    static UIButton Button(GameObject parent, string name)
+    {
+        UIButton b = Add<UIButton>(parent, name);
+        Add<Sprite>(b.gameObject, "Btn_Controller");
+        Add<Sprite>(b.gameObject, "Btn_Keyboard");
+        Add<SpriteText>(b.gameObject, "Text");
+        return b;
+    }
+
+    // A grid of buttons, two apart along a row, with its highlight.
+    public static MenuNavigation Nav(GameObject panel, int rows, int columns, MenuNavigation.NavDirection direction = MenuNavigation.NavDirection.Vertical)
+    {
+        MenuNavigation nav = panel.AddComponent<MenuNavigation>();
+        nav.direction = direction;
+        nav.buttonHighlight = Child(panel, "Highlight").transform;
+        nav.rows = Enumerable.Range(0, rows).Select(r => new MenuNavigation.NavigationRow
+        {
+            columns = Enumerable.Range(0, columns).Select(c => Child(panel, "Button" + r + c, c * 2f, -r).transform).ToArray()
+        }).ToArray();
+        return nav;
     }
 }

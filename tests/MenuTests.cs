@@ -6,27 +6,6 @@ using Dir = MenuNavigation.NavDirection;
 
 public static class MenuLayout
 {
-    static UIButton Button(GameObject parent, string name)
-    {
-        UIButton b = Layout.Add<UIButton>(parent, name);
-        Layout.Add<Sprite>(b.gameObject, "Btn_Controller");
-        Layout.Add<Sprite>(b.gameObject, "Btn_Keyboard");
-        Layout.Add<SpriteText>(b.gameObject, "Text");
-        return b;
-    }
-
-    public static MenuNavigation Nav(GameObject panel, int rows, int columns, Dir direction = Dir.Vertical)
-    {
-        MenuNavigation nav = panel.AddComponent<MenuNavigation>();
-        nav.direction = direction;
-        nav.buttonHighlight = Layout.Child(panel, "Highlight").transform;
-        nav.rows = Enumerable.Range(0, rows).Select(r => new MenuNavigation.NavigationRow
-        {
-            columns = Enumerable.Range(0, columns).Select(c => Layout.Child(panel, "Button" + r + c, c * 2f, -r).transform).ToArray()
-        }).ToArray();
-        return nav;
-    }
-
     // A scroll list of Container items and the list's mover, with its AutoScroll, on the panel.
     public static AutoScroll List(GameObject panel, int items)
     {
@@ -37,22 +16,11 @@ public static class MenuLayout
         return scroll;
     }
 
-    // The Menu scene: the controller, its intro art, its panel managers and panels, the screen buttons.
+    // The Menu scene with its Controls and Credits panels.
     public static MenuController Menu()
     {
-        GameObject root = Layout.Root("Menu");
-        MenuController mc = root.AddComponent<MenuController>();
-        mc.TOJAM = Layout.Add<Sprite>(root, "TOJAM");
-        mc.presents = Layout.Add<SpriteText>(root, "Presents");
-        mc.logo = Layout.Add<Sprite>(root, "Logo");
-        mc.logoText = Layout.Add<SpriteText>(root, "LogoText");
-        mc.goat = Layout.Child(root, "Goat", 0f, -14f).transform;
-        mc.aButton = Button(root, "A_Button");
-        mc.bButton = Button(root, "B_Button");
-
-        mc.panelManager = Layout.Add<UIPanelManager>(root, "Panels");
+        MenuController mc = Layout.Menu();
         GameObject panels = mc.panelManager.gameObject;
-        mc.gameLogo = Layout.Add<Sprite>(Layout.Child(panels, "TitleScreen"), "GameLogo");
         ControlsPanel controls = Layout.Child(panels, "Controls_Panel").AddComponent<ControlsPanel>();
         controls.backButton = Layout.Child(controls.gameObject, "Back");
         controls.progressText = Layout.Add<SpriteText>(controls.gameObject, "Progress");
@@ -63,11 +31,7 @@ public static class MenuLayout
         credits.scroll.speedModifier = 0.5f;
         Layout.Child(panels, "LevelSelect_Panel");
         Layout.Child(panels, "CharacterSelect_Panel");
-
-        mc.secondaryPanelManager = Layout.Add<UIPanelManager>(root, "Buttons");
-        mc.nav = Nav(Layout.Child(mc.secondaryPanelManager.gameObject, "MainButtons"), 1, 4);
-        mc.secondaryNav = Nav(Layout.Child(mc.secondaryPanelManager.gameObject, "PlayButtons"), 1, 3);
-        root.SetActive(true);
+        mc.gameObject.SetActive(true);
         return mc;
     }
 
@@ -246,9 +210,9 @@ public class MenuTests : WorldTest
     {
         Layout.Game();
         GameObject root = Layout.Root("Navs");
-        MenuNavigation v = Nav(Layout.Child(root, "V"), 1, 3);
-        MenuNavigation h = Nav(Layout.Child(root, "H"), 1, 3, Dir.Horizontal);
-        MenuNavigation b = Nav(Layout.Child(root, "B"), 2, 3, Dir.Both);
+        MenuNavigation v = Layout.Nav(Layout.Child(root, "V"), 1, 3);
+        MenuNavigation h = Layout.Nav(Layout.Child(root, "H"), 1, 3, Dir.Horizontal);
+        MenuNavigation b = Layout.Nav(Layout.Child(root, "B"), 2, 3, Dir.Both);
         root.SetActive(true);
         Frames(2);
         Press(KeyCode.UpArrow);

@@ -9,26 +9,8 @@ public static class SinglePlayerMenuLayout
 {
     public static GameObject Menu()
     {
-        GameObject root = Layout.Root("Menu");
-        root.AddComponent<AddSceneOnLoad>();
-        var mc = root.AddComponent<MenuController>();
-        Transform hl = Layout.Child(root, "Highlight").transform;
-        mc.nav = Nav(root, "Nav", hl, Row(root, 4, 0f));
-        mc.secondaryNav = Nav(root, "SecondaryNav", hl, Row(root, 3, 0f));
-        mc.TOJAM = Layout.Add<Sprite>(root, "TOJAM");
-        mc.presents = Layout.Add<SpriteText>(root, "Presents");
-        mc.logo = Layout.Add<Sprite>(root, "Logo");
-        mc.logoText = Layout.Add<SpriteText>(root, "LogoText");
-        mc.gameLogo = Layout.Add<Sprite>(root, "GameLogo");
-        mc.goat = Layout.Child(root, "Goat", 0f, -14f).transform;
-        mc.aButton = Layout.Add<UIButton>(root, "A");
-        mc.bButton = Layout.Add<UIButton>(root, "B");
-        mc.secondaryPanelManager = Layout.Add<UIPanelManager>(root, "SecondaryPanels");
-        Layout.Child(mc.secondaryPanelManager.gameObject, "MainButtons");
-        Layout.Child(mc.secondaryPanelManager.gameObject, "PlayButtons");
-        mc.panelManager = Layout.Add<UIPanelManager>(root, "Panels");
+        MenuController mc = Layout.Menu();
         GameObject panels = mc.panelManager.gameObject;
-        Layout.Child(panels, "TitleScreen");
 
         var ls = Layout.Add<LevelSelectPanel>(panels, "LevelSelect_Panel");
         ls.backButton = Layout.Child(ls.gameObject, "Back");
@@ -37,13 +19,13 @@ public static class SinglePlayerMenuLayout
         ls.earth = Layout.Add<Sprite>(ls.moveableObject, "Earth", -3f);
         ls.planets = Row(ls.moveableObject, 8, 3f).Select(t => t.gameObject.AddComponent<Sprite>()).ToArray();
         ls.planetNames = ls.planets.Select(p => Layout.Add<SpriteText>(p.gameObject, "Name")).ToArray();
-        ls.nav = Nav(ls.gameObject, "Nav", hl, ls.planets.Select(p => p.transform).ToArray());
+        ls.nav = Nav(ls.gameObject, "Nav", Layout.Child(ls.gameObject, "Highlight").transform, ls.planets.Select(p => p.transform).ToArray());
         ls.nav.direction = MenuNavigation.NavDirection.Horizontal;
 
         var st = Layout.Add<ScrollingTextPanel>(panels, "ScrollingText_Panel");
         st.scroll = st.gameObject.AddComponent<AutoScroll>();
         st.scroll.list = st.gameObject.AddComponent<UIScrollList>();
-        return root;
+        return mc.gameObject;
     }
 
     static Transform[] Row(GameObject parent, int count, float step)

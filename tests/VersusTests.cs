@@ -29,25 +29,7 @@ public static class VersusLayout
     public static CharacterSelectPanel Menu()
     {
         GameManager.Instance.skipMenuIntro = true;
-        GameObject root = Layout.Root("Menu");
-        root.AddComponent<AddSceneOnLoad>();
-        var menu = root.AddComponent<MenuController>();
-        GameObject main = Layout.Child(root, "MainNav"), play = Layout.Child(root, "PlayNav");
-        menu.nav = Nav(main, Dir.Vertical, Items(main, "Play", "Controls", "Credits", "Quit"));
-        menu.secondaryNav = Nav(play, Dir.Vertical, Items(play, "Single", "VS", "Back"));
-        menu.panelManager = Layout.Add<UIPanelManager>(root, "Panels");
-        menu.secondaryPanelManager = Layout.Add<UIPanelManager>(root, "Buttons");
-        Items(menu.panelManager.gameObject, "TitleScreen");
-        Items(menu.secondaryPanelManager.gameObject, "MainButtons", "PlayButtons");
-        menu.TOJAM = Layout.Add<Sprite>(root, "TOJAM");
-        menu.logo = Layout.Add<Sprite>(root, "Logo");
-        menu.gameLogo = Layout.Add<Sprite>(root, "GameLogo");
-        menu.presents = Layout.Add<SpriteText>(root, "Presents");
-        menu.logoText = Layout.Add<SpriteText>(root, "LogoText");
-        menu.aButton = Layout.Add<UIButton>(root, "A");
-        menu.bButton = Layout.Add<UIButton>(root, "B");
-        menu.goat = Layout.Child(root, "Goat").transform;
-
+        MenuController menu = Layout.Menu();
         GameObject p = Layout.Child(menu.panelManager.gameObject, "CharacterSelect_Panel");
         var cs = p.AddComponent<CharacterSelectPanel>();
         cs.planets = Many<Sprite>(p, "Planet", 10);
@@ -62,7 +44,7 @@ public static class VersusLayout
         cs.playerPreview = Layout.Child(p, "Preview").transform;
         cs.playerOneSelections = Items(p, "P1a", "P1b", "P1c");
         cs.playerTwoSelections = Items(p, "P2a", "P2b", "P2c");
-        root.SetActive(true);
+        menu.gameObject.SetActive(true);
         return cs;
     }
 
