@@ -110,8 +110,8 @@ public class ShootTests : WorldTest
         var aiming = toxic.gameObject.AddComponent<EnemyMovement>();
         aiming.enemyType = EnemyMovement.EnemyType.Toxic;
         var martians = Layout.Add<DestroyBlueMartians>(shoot, "Martians");
-        martians.martianOne = rock.gameObject;
-        martians.martianTwo = toxic.gameObject;
+        martians.martianOne = toxic.gameObject;
+        martians.martianTwo = rock.gameObject;
         var shot = Layout.Add<DestroyProjectile>(shoot, "Shot", 500f);
         shot.gameObject.AddComponent<Rigidbody>().velocity = new Vector3(900f, 0f, 0f);
         shoot.SetActive(true);
@@ -121,19 +121,19 @@ public class ShootTests : WorldTest
         Assert.InRange(rock.transform.position.x, 300f, 375f);
         Assert.Equal(200f, rock.transform.position.y);
         var moved = toxic.transform.position - new Vector3(400f, -400f, 0f);
-        Assert.True(moved.x < -50f);
+        Assert.InRange(moved.x, -187f, -115f);
         Assert.Equal(-0.4f, moved.y / moved.x, 3);
         Assert.True(shot == null);
 
         Hit(toxic, "Earth");
         Assert.Equal(2, toxic.health);
         Hit(toxic, "Projectile_Stage2");
-        Engine.Frame();
+        Frames(2);
         var boom = shoot.transform.FindChild("Explosion(Clone)");
         Assert.True(toxic == null && boom != null && martians != null);
         var blown = Time.time;
         RunUntil(() => boom == null);
-        Assert.InRange(Time.time - blown, 4f, 4.1f);
+        Assert.InRange(Time.time - blown, 3.95f, 4.05f);
         RunUntil(() => rock == null, 2f);
         Engine.Frame();
         Assert.True(martians == null);
