@@ -15,8 +15,6 @@ public class Sprite : SpriteRoot
 {
     [SerializeField] Rect pixelRect;
 
-    public Rect PixelRect { get { return pixelRect; } }
-
     public void SetUVsFromPixelCoords(Rect pxCoords) { pixelRect = pxCoords; }
 
     public void SetLowerLeftPixel(int x, int y)

@@ -49,6 +49,7 @@ namespace UnityEngine
             get { return mParent; }
             set
             {
+                if (ReferenceEquals(value, mParent)) return;
                 Vector3 worldPosition = position;
                 Quaternion worldRotation = rotation;
                 Vector3 worldScale = lossyScale;
@@ -95,7 +96,6 @@ namespace UnityEngine
             rotation = q * rotation;
         }
 
-        public int childCount { get { return children.Count; } }
         public int GetChildCount() { return children.Count; }
         public Transform GetChild(int index) { return children[index]; }
 
