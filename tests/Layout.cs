@@ -122,13 +122,17 @@ public static class Layout
     // A grid of buttons, two apart along a row, with its highlight.
     public static MenuNavigation Nav(GameObject panel, int rows, int columns, MenuNavigation.NavDirection direction = MenuNavigation.NavDirection.Vertical)
     {
+        return Nav(panel, direction, Enumerable.Range(0, rows).Select(r =>
+            Enumerable.Range(0, columns).Select(c => Child(panel, "Button" + r + c, c * 2f, -r).transform).ToArray()).ToArray());
+    }
+
+    // A navigation over the given rows of buttons, with its highlight.
+    public static MenuNavigation Nav(GameObject panel, MenuNavigation.NavDirection direction, params Transform[][] rows)
+    {
         MenuNavigation nav = panel.AddComponent<MenuNavigation>();
         nav.direction = direction;
         nav.buttonHighlight = Child(panel, "Highlight").transform;
-        nav.rows = Enumerable.Range(0, rows).Select(r => new MenuNavigation.NavigationRow
-        {
-            columns = Enumerable.Range(0, columns).Select(c => Child(panel, "Button" + r + c, c * 2f, -r).transform).ToArray()
-        }).ToArray();
+        nav.rows = rows.Select(r => new MenuNavigation.NavigationRow { columns = r }).ToArray();
         return nav;
     }
 }

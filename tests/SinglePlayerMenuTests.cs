@@ -19,8 +19,7 @@ public static class SinglePlayerMenuLayout
         ls.earth = Layout.Add<Sprite>(ls.moveableObject, "Earth", -3f);
         ls.planets = Row(ls.moveableObject, 8, 3f).Select(t => t.gameObject.AddComponent<Sprite>()).ToArray();
         ls.planetNames = ls.planets.Select(p => Layout.Add<SpriteText>(p.gameObject, "Name")).ToArray();
-        ls.nav = Nav(ls.gameObject, "Nav", Layout.Child(ls.gameObject, "Highlight").transform, ls.planets.Select(p => p.transform).ToArray());
-        ls.nav.direction = MenuNavigation.NavDirection.Horizontal;
+        ls.nav = Layout.Nav(ls.gameObject, MenuNavigation.NavDirection.Horizontal, ls.planets.Select(p => p.transform).ToArray());
 
         var st = Layout.Add<ScrollingTextPanel>(panels, "ScrollingText_Panel");
         st.scroll = st.gameObject.AddComponent<AutoScroll>();
@@ -31,14 +30,6 @@ public static class SinglePlayerMenuLayout
     static Transform[] Row(GameObject parent, int count, float step)
     {
         return Enumerable.Range(0, count).Select(i => Layout.Child(parent, "Button" + i, step * i).transform).ToArray();
-    }
-
-    static MenuNavigation Nav(GameObject parent, string name, Transform highlight, Transform[] columns)
-    {
-        var nav = Layout.Add<MenuNavigation>(parent, name);
-        nav.buttonHighlight = highlight;
-        nav.rows = new[] { new MenuNavigation.NavigationRow { columns = columns } };
-        return nav;
     }
 }
 

@@ -7,15 +7,6 @@ using Dir = MenuNavigation.NavDirection;
 // The menu with its VS planet choice, and the versus scene: two battle screens and their cameras.
 public static class VersusLayout
 {
-    static MenuNavigation Nav(GameObject go, Dir dir, params Transform[][] rows)
-    {
-        var nav = go.AddComponent<MenuNavigation>();
-        nav.direction = dir;
-        nav.buttonHighlight = Layout.Child(go, "Highlight").transform;
-        nav.rows = rows.Select(r => new MenuNavigation.NavigationRow { columns = r }).ToArray();
-        return nav;
-    }
-
     static Transform[] Items(GameObject parent, params string[] names)
     {
         return names.Select(n => Layout.Child(parent, n).transform).ToArray();
@@ -34,7 +25,7 @@ public static class VersusLayout
         var cs = p.AddComponent<CharacterSelectPanel>();
         cs.planets = Many<Sprite>(p, "Planet", 10);
         cs.names = Enumerable.Range(0, 10).Select(i => (P)i).ToArray();
-        cs.nav = Nav(p, Dir.Both, Enumerable.Range(0, 5).Select(r => new[] { cs.planets[2 * r].transform, cs.planets[2 * r + 1].transform }).ToArray());
+        cs.nav = Layout.Nav(p, Dir.Both, Enumerable.Range(0, 5).Select(r => new[] { cs.planets[2 * r].transform, cs.planets[2 * r + 1].transform }).ToArray());
         cs.texts = Many<SpriteText>(p, "Text", 3);
         cs.playerTitle = Layout.Add<SpriteText>(p, "Title");
         cs.playerText = Layout.Add<SpriteText>(p, "Name");
@@ -86,7 +77,7 @@ public static class VersusLayout
         b.keyboardKeys = new GameObject[0];
         b.panelManager = Layout.Add<UIPanelManager>(b.bottomArea.gameObject, "Panels");
         GameObject choices = Layout.Child(b.panelManager.gameObject, "Choices");
-        b.nav = Nav(choices, Dir.Vertical, Items(choices, "Fight", "Swap"));
+        b.nav = Layout.Nav(choices, Dir.Vertical, Items(choices, "Fight", "Swap"));
         Items(b.panelManager.gameObject, "Buttons");
         GameObject planets = Layout.Child(b.panelManager.gameObject, "Planets");
         Items(planets, "Title");
