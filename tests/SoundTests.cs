@@ -22,6 +22,7 @@ public class SoundTests : WorldTest
         Assert.True(pool[6].isPlaying);
         sound.Play("Victory_Theme");
         Assert.Equal("Victory_Theme", pool[7].clip.name);
+        Assert.False(pool[7].loop);
 
         sound.StopAllSources();
         Assert.DoesNotContain(pool, s => s.isPlaying);
@@ -46,12 +47,32 @@ public class SoundTests : WorldTest
         Assert.False(credits.isPlaying);
         Assert.Equal(1f, credits.volume);
         Assert.Equal(1f, sound.CurrentSource("Boss_Demo").volume);
+        sound.FadeOut("Credits", 0.25f);
+        Frames(1);
+        Assert.Equal(1f, credits.volume);
 
         sound.FadeIn("Credits", 0.5f);
         Assert.True(credits.isPlaying);
         Frames(1);
         Assert.Equal(0.5f, credits.volume, 3);
         Frames(3);
+        Assert.Equal(1f, credits.volume);
+
+        // A source stopped or cleared mid-fade plays its next clip at full volume, for good.
+        sound.FadeOut("Credits", 0.25f);
+        Frames(1);
+        sound.Stop("Credits");
+        sound.Play("Game_Over");
+        Assert.Same(credits, sound.CurrentSource("Game_Over"));
+        Frames(8);
+        Assert.True(credits.isPlaying);
+        Assert.Equal(1f, credits.volume);
+        sound.FadeOut("Game_Over", 0.25f);
+        Frames(1);
+        sound.ClearAllSources();
+        sound.Play("Credits", true);
+        Frames(8);
+        Assert.True(credits.isPlaying);
         Assert.Equal(1f, credits.volume);
     }
 

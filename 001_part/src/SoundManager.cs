@@ -24,11 +24,17 @@ public class SoundManager : SoundManagerJS
         }
     }
 
+    public override void Play(string clip)
+    {
+        Play(clip, false);
+    }
+
     public void Play(string clip, bool loop)
     {
         AudioSource source = GetAvailableSource();
         if (source != null)
         {
+            StopSource(source);
             source.clip = GetClip(clip);
             source.loop = loop;
             if (source.clip != null)
@@ -40,7 +46,7 @@ public class SoundManager : SoundManagerJS
     {
         AudioSource source = CurrentSource(clip);
         if (source != null)
-            source.Stop();
+            StopSource(source);
     }
 
     public void StopAllSources()
@@ -48,14 +54,13 @@ public class SoundManager : SoundManagerJS
         for (int i = 0; i < source.Length; i++)
         {
             if (source[i] != null)
-                source[i].Stop();
+                StopSource(source[i]);
         }
     }
 
     public void ClearAllSources()
     {
         StopAllSources();
-        mFades.Clear();
 
         for (int i = 0; i < source.Length; i++)
         {
@@ -67,7 +72,7 @@ public class SoundManager : SoundManagerJS
     public void FadeOut(string clip, float step)
     {
         AudioSource source = CurrentSource(clip);
-        if (source != null)
+        if (source != null && source.isPlaying)
             mFades[source] = -step;
     }
 
@@ -98,17 +103,22 @@ public class SoundManager : SoundManagerJS
         {
             source.volume = Mathf.Clamp01(source.volume + mFades[source]);
 
-            // A faded-out source goes back to the pool at full volume for the next clip.
             if (source.volume <= 0f)
             {
-                source.Stop();
-                source.volume = 1f;
-                mFades.Remove(source);
+                StopSource(source);
             }
             else if (source.volume >= 1f)
             {
                 mFades.Remove(source);
             }
         }
+    }
+
+    // A stopped source drops its fade and goes back to the pool at full volume for the next clip.
+    void StopSource(AudioSource source)
+    {
+        source.Stop();
+        source.volume = 1f;
+        mFades.Remove(source);
     }
 }
