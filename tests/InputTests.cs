@@ -66,7 +66,7 @@ public class InputTests : WorldTest
         Assert.False(two.GetX());
         Assert.False(two.GetY());
         Assert.Equal(0.5f, two.LS_Y());
-        Assert.Equal(1f, two.DP_X());
+        Assert.Equal(-1f, two.DP_X());
         Assert.Equal(0.75f, two.RT());
         Assert.True(controls.player1.GetY());
 

@@ -1,5 +1,6 @@
 using System.Linq;
 using UnityEngine;
+using XInputDotNetPure;
 using Xunit;
 using static MenuLayout;
 using Dir = MenuNavigation.NavDirection;
@@ -142,6 +143,11 @@ public class MenuTests : WorldTest
         Assert.Equal("TitleScreen", Shown(mc.panelManager));
         Assert.True(mc.nav.canUse && mc.aButton.controlIsEnabled && !mc.bButton.controlIsEnabled);
         Assert.Equal("Controls", mc.aButton.methodToInvoke);
+        // A second visit goes back with the on-screen button too.
+        Press(KeyCode.Return);
+        Assert.Equal("Controls_Panel", Shown(mc.panelManager));
+        mc.bButton.Press();
+        Assert.Equal("TitleScreen", Shown(mc.panelManager));
     }
 
     [Fact]
@@ -164,6 +170,14 @@ public class MenuTests : WorldTest
         Assert.True(list.ScrollPosition == 0f && panel.scroll.position == 0f && !panel.scroll.canScroll);
         Assert.Equal("TitleScreen", Shown(mc.panelManager));
         Assert.True(mc.nav.canUse);
+
+        // A second visit scrolls from the top again and goes back with the on-screen button.
+        Press(KeyCode.Return);
+        Frames(10);
+        Assert.True(list.ScrollPosition > 0f && list.ScrollPosition < 0.1f);
+        Assert.Equal(3, list.Count);
+        mc.bButton.Press();
+        Assert.Equal("TitleScreen", Shown(mc.panelManager));
     }
 
     [Fact]
@@ -240,6 +254,14 @@ public class MenuTests : WorldTest
         Input.SetAxis("DP_X_2", 0f);
         Frames(10);
         Assert.Equal((0, 1, 0, 1), (v.buttonPosition, h.buttonPosition, b.RowIndex, b.ColumnIndex));
+        // The pad's d-pad moves the way the stick does.
+        var pad = new GamePadState { IsConnected = true };
+        pad.DPad.Right = ButtonState.Pressed;
+        GamePad.SetState(PlayerIndex.One, pad);
+        Frames(1);
+        GamePad.Reset();
+        Frames(10);
+        Assert.Equal(2, h.buttonPosition);
         b.canUse = false;
         Press(KeyCode.DownArrow);
         Assert.Equal(0, b.RowIndex);

@@ -7,12 +7,17 @@ public class ControlsPanel : MonoBehaviour
 
 	public SpriteText progressText;
 
-	private void Start()
+	// Each time the panel is shown.
+	private void OnEnable()
 	{
-		ObjectManager.Set_Active(backButton, false);
 		// This screen has no select action; only Back does anything.
 		GameManager.Instance.controller.SetSelectButtonMethod(null, string.Empty);
 		GameManager.Instance.controller.SetBackButtonMethod(this, "Back");
+	}
+
+	private void Start()
+	{
+		ObjectManager.Set_Active(backButton, false);
 
 		if (GameManager.Instance.IsControllerConnected)
 		{

@@ -10,11 +10,17 @@ public class CreditsPanel : MonoBehaviour
 	private UIScrollList list;
 	private int length = 0;
 	
+	// Each time the panel is shown: Back goes back and the credits scroll from the top.
+	private void OnEnable()
+	{
+		GameManager.Instance.controller.SetSelectButtonMethod(null, string.Empty);
+		GameManager.Instance.controller.SetBackButtonMethod(this, "Back");
+		scroll.canScroll = true;
+	}
+
 	private void Start()
 	{
 		ObjectManager.Set_Active(backButton, false);
-		GameManager.Instance.controller.SetSelectButtonMethod(null, string.Empty);
-		GameManager.Instance.controller.SetBackButtonMethod(this, "Back");
 
 		if (version != null)
 		{
@@ -45,8 +51,6 @@ public class CreditsPanel : MonoBehaviour
 
 		// Called after all items are added, so the list lays them out before scrolling starts.
 		list.OnEnable();
-
-		scroll.canScroll = true;
 	}
 	
 	private void Update()

@@ -155,9 +155,9 @@ public class GamePadController : MonoBehaviour
 
     public float DP_X()
     {
-        // Left gives +1 and Right gives -1; if both are pressed, Left wins.
-        if( DP_Left() ) { return 1.0f; }
-        if( DP_Right() ) { return -1.0f; }
+        // Left gives -1 and Right gives +1, as the stick does; if both are pressed, Left wins.
+        if( DP_Left() ) { return -1.0f; }
+        if( DP_Right() ) { return 1.0f; }
         
         return 0.0f;
     }

@@ -38,25 +38,29 @@ namespace UnityEngine
         {
             if (value == activeSelfValue) return;
             activeSelfValue = value;
-            if (value) Wake();
+            if (value) Wake(true);
             else Engine.StopCoroutinesOfInactive();
         }
 
-        // Awake for every script in this object and its children that is now active and has not
-        // woken yet, parents first.
-        internal void Wake()
+        // Awake then OnEnable for every script in this object and its children that is now active
+        // and has not woken yet, parents first; OnEnable for the others too when they are shown.
+        internal void Wake(bool shown = false)
         {
             if (!activeInHierarchy || Engine.building > 0) return;
             foreach (Component c in components.ToArray())
             {
-                if (c is MonoBehaviour b && !b.awoken && !c.destroyed)
+                if (c is MonoBehaviour b && (shown || !b.awoken) && !c.destroyed)
                 {
-                    b.awoken = true;
-                    b.awakeFrame = Time.frameCount;
-                    Engine.Send(b, "Awake");
+                    if (!b.awoken)
+                    {
+                        b.awoken = true;
+                        b.awakeFrame = Time.frameCount;
+                        Engine.Send(b, "Awake");
+                    }
+                    Engine.Send(b, "OnEnable");
                 }
             }
-            foreach (Transform child in transform.children.ToArray()) child.gameObject.Wake();
+            foreach (Transform child in transform.children.ToArray()) child.gameObject.Wake(shown);
         }
 
         internal Component AddComponentUnawake(Type type)
