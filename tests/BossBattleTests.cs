@@ -121,7 +121,8 @@ public class BossBattleTests : WorldTest
         Assert.Equal(1, Count("Level requested: Shoot"));
 
         Fight(GameManager.Instance.boss, 0.2f);
-        Assert.Equal(new[] { -8f, 10f }, new[] { One.player.localPosition.x, One.boss.localPosition.x });
+        Assert.Equal(new[] { -8f, 10f, 8.75f, -8.75f, 0f }, new[] { One.player.localPosition.x, One.boss.localPosition.x,
+            One.playerBar.transform.localPosition.x, One.bossBar.transform.localPosition.x, One.bottomArea.localPosition.y });
         Assert.Equal(0.2f, One.playerBar.bar.Value);
         Press(KeyCode.Q);
         Play(KeyCode.Q, () => Said == "Venus has defeated you!");
@@ -214,11 +215,14 @@ public class BossBattleTests : WorldTest
         ItemManager.Instance.AddHealthBuff(1);
         ItemManager.Instance.AddAttackBuff(1);
         bb = BossLayout.Build(P.Mercury, 0.5f);
-        Choose(KeyCode.Q, true);
-        Assert.Equal("Earth used a Health Buff!", Said);
-        Assert.Equal(0.6f, One.playerBar.amount, 3);
+        // An attack buff used on the first turn holds past the boss's answer.
         Choose(KeyCode.W, true);
         Assert.Equal("Earth used an Attack Buff!", Said);
+        RunUntil(() => Choices);
+        float health = One.playerBar.amount;
+        Choose(KeyCode.Q, true);
+        Assert.Equal("Earth used a Health Buff!", Said);
+        Assert.Equal(health * 1.2f, One.playerBar.amount, 3);
         Choose(KeyCode.Q);
         Assert.Equal(0.65f, One.bossBar.amount, 3);
         Choose(KeyCode.Q, true);
@@ -233,11 +237,18 @@ public class BossBattleTests : WorldTest
     public void VictorySavesTheProgressIndexAndAfterPlutoLoadsTheEndCredits()
     {
         Layout.Game();
+        // The level select's index i is planet i < 2 ? i : i + 1, so Mars unlocks 3 (Jupiter) and
+        // Jupiter 4 (Saturn).
+        Fight(P.Mars);
+        One.bossBar.Instant(0.3f);
+        Press(KeyCode.Q);
+        RunUntil(() => bb == null);
+        Assert.Equal(3, GameManager.Instance.SinglePlayerProgress);
         Fight(P.Jupiter);
         One.bossBar.Instant(0.3f);
         Press(KeyCode.Q);
         RunUntil(() => bb == null);
-        Assert.Equal(6, GameManager.Instance.SinglePlayerProgress);
+        Assert.Equal(4, GameManager.Instance.SinglePlayerProgress);
         Assert.Equal(P.Saturn, GameManager.Instance.boss);
         Assert.Equal("Shoot", Application.loadedLevelName);
 

@@ -160,6 +160,8 @@ public class VersusTests : WorldTest
         Press(KeyCode.DownArrow);
         Press(KeyCode.Return);
         Press(KeyCode.LeftArrow);
+        // A seed whose random picks have to be drawn again, so the check runs over several steps.
+        Random.InitState(2);
         GameManager.Instance.controller.aButton.Press();
         Frames(3);
 

@@ -133,7 +133,7 @@ public class BattleController : MonoBehaviour
 // DAMAGE MODIFIER	
 	private float attackDamage;
 	private float additionalDamage;
-	private int stopDamageModifier;
+	private int stopDamageModifier = -1;
 	private float mDamageModifier = 1f;
 	public float damageModifier {
 		get {

@@ -93,9 +93,13 @@ public class BossBattleController : BattleBase
 		// If we're in intro then no need to animate as they will move into place below
 		if (IsIntro()) {
 			// Fixed resting positions. They must match where the intro animation leaves the
-			// planets.
+			// planets, the bars and the bottom area.
 			battleOne.player.localPosition = new Vector3(-8f, battleOne.player.localPosition.y, battleOne.player.localPosition.z);
 			battleOne.boss.localPosition = new Vector3(10f, battleOne.boss.localPosition.y, battleOne.boss.localPosition.z);
+			Transform playerBar = battleOne.playerBar.transform, bossBar = battleOne.bossBar.transform;
+			playerBar.localPosition = new Vector3(8.75f, playerBar.localPosition.y, playerBar.localPosition.z);
+			bossBar.localPosition = new Vector3(-8.75f, bossBar.localPosition.y, bossBar.localPosition.z);
+			battleOne.bottomArea.localPosition = new Vector3(battleOne.bottomArea.localPosition.x, 0f, battleOne.bottomArea.localPosition.z);
 			battleOne.playerBar.Instant(GameManager.Instance.playerHealthFromShoot);
 			battleOne.bossBar.Instant(1f); // boss has full health
 			NextState = BattleState.PlayerTurn;
@@ -425,10 +429,10 @@ public class BossBattleController : BattleBase
 
 		// Progress the level so we know what the next boss will be when we come back
 		int planetParse = (int)(battleOne.playerTwo);
-		// Turns the planet enum into a save index. Values below 2 pass through unchanged and the
-		// rest shift by one; then one more is added for the sun. For example, 5 becomes 6, and 7
-		// is saved.
-		int realParse = (planetParse < 2) ? planetParse : (planetParse + 1);
+		// Turns the planet enum into the level select's index, which leaves Earth out: values below
+		// 2 pass through unchanged and the rest shift down by one; then one more is added for the
+		// next planet. For example, Mars (3) saves 3 and Jupiter (4) saves 4.
+		int realParse = (planetParse < 2) ? planetParse : (planetParse - 1);
 		GameManager.Instance.SaveProgress(realParse + 1); // to skip sun
 
 		Wait(13.5f, BattleState.NextLevel);

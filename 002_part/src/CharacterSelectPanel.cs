@@ -144,16 +144,16 @@ public class CharacterSelectPanel : MonoBehaviour
 			{
 				mTempList.Clear();
 				
-				// The yield only waits one 0.1 s step. The nested check may still be running when
-				// the next list starts.
+				// Waits in 0.1 s steps until the nested check has finished before the next list
+				// starts.
 				StartCoroutine(CheckForDuplicates(playerOne));
-				if (!mCheckingFinished)
+				while (!mCheckingFinished)
 				{
 					yield return new WaitForSeconds(0.1f);
 				}
 				
 				StartCoroutine(CheckForDuplicates(playerTwo));
-				if (!mCheckingFinished)
+				while (!mCheckingFinished)
 				{
 					yield return new WaitForSeconds(0.1f);
 				}
