@@ -433,7 +433,7 @@ public class BossBattleController : BattleBase
 		// 2 pass through unchanged and the rest shift down by one; then one more is added for the
 		// next planet. For example, Mars (3) saves 3 and Jupiter (4) saves 4.
 		int realParse = (planetParse < 2) ? planetParse : (planetParse - 1);
-		GameManager.Instance.SaveProgress(realParse + 1); // to skip sun
+		GameManager.Instance.SaveProgress(realParse + 1); // unlocks the next planet
 
 		Wait(13.5f, BattleState.NextLevel);
 	}
