@@ -32,6 +32,7 @@ public class SoundManagerJS : MonoBehaviour
         if (audioObj != null)
         {
             audioObj.clip = GetClip(clip);
+            audioObj.volume = 1f;
             if (audioObj.clip != null)
             {
                 audioObj.Play();
