@@ -1,5 +1,6 @@
 using System;
 using UnityEngine;
+using XInputDotNetPure;
 using Xunit;
 using P = PlanetBase.Planet;
 
@@ -108,9 +109,18 @@ public class BossBattleTests : WorldTest
         Choose(KeyCode.W);
         Assert.Equal("Earth used Pollution", Said);
         Assert.Equal(0.75f, One.bossBar.amount, 3);
-        RunUntil(() => bb.IsBossTurn());
-        RunUntil(() => One.playerBar.amount < 1f);
+        // The first player's pad's LB skips to the boss's answer, whose own wait leads back.
+        Frames(90);
+        var pad = new GamePadState { IsConnected = true };
+        pad.Buttons.LeftShoulder = ButtonState.Pressed;
+        GamePad.SetState(PlayerIndex.One, pad);
+        Engine.Frame();
+        GamePad.Reset();
+        RunUntil(() => One.playerBar.amount < 1f, 0.5f);
         Assert.StartsWith("Mercury used ", Said);
+        float answered = Time.time;
+        RunUntil(() => bb.IsPlayerTurn());
+        Assert.True(Time.time - answered > 2.9f);
         Choose(KeyCode.Q);
         Assert.Equal(0.375f, One.bossBar.amount, 3);
         Play(KeyCode.Q, () => bb.message.Text == "VICTORY!");

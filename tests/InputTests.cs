@@ -44,6 +44,13 @@ public class InputTests : WorldTest
         Assert.Equal(-1f, controls.LS_X());
         Assert.Equal(1f, controls.DP_Y());
         Assert.Equal(0f, controls.player1.LS_X());
+        // A press on the first player's pad counts though the later players press nothing.
+        var pad = new GamePadState();
+        pad.Buttons.B = ButtonState.Pressed;
+        Pad(PlayerIndex.One, pad);
+        Input.Hold();
+        Engine.Frame();
+        Assert.True(controls.GetB_Select());
     }
 
     [Fact]

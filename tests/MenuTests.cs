@@ -227,6 +227,8 @@ public class MenuTests : WorldTest
         MenuNavigation v = Layout.Nav(Layout.Child(root, "V"), 1, 3);
         MenuNavigation h = Layout.Nav(Layout.Child(root, "H"), 1, 3, Dir.Horizontal);
         MenuNavigation b = Layout.Nav(Layout.Child(root, "B"), 2, 3, Dir.Both);
+        b.rows[0].columns = b.rows[0].columns.Take(2).ToArray();
+        MenuNavigation l = Layout.Nav(Layout.Child(root, "L"), 1, 12);
         root.SetActive(true);
         Frames(2);
         Press(KeyCode.UpArrow);
@@ -241,8 +243,14 @@ public class MenuTests : WorldTest
         Assert.Equal(h.rows[0].columns[2].position + front, h.buttonHighlight.position);
         Assert.Equal(b.rows[1].columns[2].position + front, b.buttonHighlight.position);
 
+        // A held stick steps once each 0.1 s; a shorter row takes the highlight to its last column.
+        l.Reset();
+        Input.SetAxis("LS_Y_1", -1f);
+        Frames(30);
+        Assert.Equal(5, l.buttonPosition);
         Input.SetAxis("LS_Y_1", 1f);
         Frames(60);
+        Assert.Equal((0, 1), (b.RowIndex, b.ColumnIndex));
         Input.SetAxis("LS_Y_1", -0.8f);
         Input.SetAxis("DP_X_2", -1f);
         Frames(60);

@@ -293,6 +293,14 @@ public class ShootTests : WorldTest
         RunUntil(() => seq.shotTargets[2]);
         Assert.False(seq.PathCompleted);
         RunUntil(() => seq.PathCompleted, 3f);
+
+        // Shot down mid-launch, a repeating spaced wave starts over with none of its targets launched.
+        paths.StartPath(shoot.transform, TweenPathController.PATH_WAVE_SEQ, enemy, 0.02f, 0.1f, true);
+        seq = paths.CurrentPathHandler.tweenPath;
+        RunUntil(() => seq.shotTargets[0]);
+        foreach (GameObject t in seq.target.ToArray()) Hit(t.transform, "Projectile_Stage1");
+        Frames(20);
+        Assert.Equal(new[] { false, false, false }, seq.shotTargets);
     }
 
     [Fact]

@@ -494,7 +494,7 @@ public class BattleBase : MonoBehaviour
     {
         mNextState = next;
         ChangeState(BattleState.None);
-        StartCoroutine(WaitFor(seconds));
+        StartCoroutine("WaitFor", seconds);
     }
 
     private IEnumerator WaitFor(float seconds)

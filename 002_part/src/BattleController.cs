@@ -762,18 +762,20 @@ public class BattleController : MonoBehaviour
 
 	
 	#region Action messages
+	private Coroutine mShowAction;
 	public void Action (string text)
 	{
-		StartCoroutine(ShowAction(text, 3f));
+		Action(text, 3f);
 	}
 	public void Action (string text, float time)
 	{
-		StartCoroutine(ShowAction(text, time));
+		if (mShowAction != null)
+			StopCoroutine(mShowAction);
+		mShowAction = StartCoroutine(ShowAction(text, time));
 	}
 			
 	/// <summary>
-	/// Each call starts its own coroutine, so an earlier message's timer can blank a newer message
-	/// before its time is up.
+	/// Each call stops the previous message's timer, so only the newest message's time blanks it.
 	/// </summary>
 	private IEnumerator ShowAction (string text, float time)
 	{

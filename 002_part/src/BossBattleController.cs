@@ -116,7 +116,7 @@ public class BossBattleController : BattleBase
 			battleOne.bossBar.Instant(battleOne.bossHealth);
 
 			// Stop the 'WaitFor' coroutine
-			battleOne.StopCoroutine("WaitFor");
+			StopCoroutine("WaitFor");
 			battleOne.StopCoroutine("ShowAction");
 
 			// Change state to resemble the next state!

@@ -100,14 +100,14 @@ public class ControlsBase : MonoBehaviour
     // Hold down both triggers and press the select button
     bool QuitSequence()
     {
-        // Returns on the first non-null player, so only that player's controller is checked for
-        // the quit combination.
+        // Any player's controller can hold the quit combination.
         for( int i=0; i<mPlayers.Count; i++ )
         {
             if( mPlayers[i] != null )
             {
                 // Both triggers must be fully pressed (1.0) while Select is held.
-                return mPlayers[i].LT() >= 1.0f && mPlayers[i].RT() >= 1.0f && mPlayers[i].GetSelect();
+                if (mPlayers[i].LT() >= 1.0f && mPlayers[i].RT() >= 1.0f && mPlayers[i].GetSelect())
+                    return true;
             }
         }
 
@@ -119,13 +119,12 @@ public class ControlsBase : MonoBehaviour
     public bool GetA_Select()
     {
         bool result = false;
-        // Each non-null player overwrites the result, so the last player in the list decides, not
-        // any player pressing.
+        // Every non-null player is read each time, so a press by any player counts.
         for( int i=0; i<mPlayers.Count; i++ )
         {
             if( mPlayers[i] != null )
             {
-                result = mPlayers[i].GetA_Select();
+                result = mPlayers[i].GetA_Select() || result;
             }
         }
 
@@ -139,7 +138,7 @@ public class ControlsBase : MonoBehaviour
         {
             if( mPlayers[i] != null )
             {
-                result = mPlayers[i].GetB_Select();
+                result = mPlayers[i].GetB_Select() || result;
             }
         }
 

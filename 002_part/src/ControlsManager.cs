@@ -54,7 +54,7 @@ public class ControlsManager : ControlsBase
         for (int i = 0; i < players.Count; ++i)
         {
             if (players[i] != null)
-                buttonPress = players[i].GetLB_Skip();
+                buttonPress = players[i].GetLB_Skip() || buttonPress;
         }
 
         return buttonPress;
@@ -75,7 +75,8 @@ public class ControlsManager : ControlsBase
             if (players[i] != null)
             {
                 // Both triggers must be fully pulled (1.0) and B held on the same pad.
-                return ((players[i].LT() >= 1.0f && players[i].RT() >= 1.0f && players[i].GetB()) ? true : false);
+                if (players[i].LT() >= 1.0f && players[i].RT() >= 1.0f && players[i].GetB())
+                    return true;
             }
         }
 

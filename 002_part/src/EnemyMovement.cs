@@ -39,6 +39,7 @@ public class EnemyMovement : MonoBehaviour
 			speed = Random.Range(250f, 400f);
 			break;
 		case EnemyType.Toxic:
+			movementx = gameObject.transform.position.x;
 			speed = Random.Range(250f, 400f);
 			position = gameObject.transform.position;
 			GameObject earth = GameObject.Find("Earth");

@@ -188,9 +188,8 @@ public class InputBase : MonoBehaviour
             
         case 2:
             controller = KeyCode.Joystick2Button7;
-            // Greater and Less are shifted characters, so players 2 Start and Select may need
-            // Shift held on some layouts.
-            keyboard = KeyCode.Greater;
+            // Period and Comma are the keys that carry > and <.
+            keyboard = KeyCode.Period;
             break;
             
         case 3:
@@ -220,7 +219,7 @@ public class InputBase : MonoBehaviour
             
         case 2:
             controller = KeyCode.Joystick2Button6;
-            keyboard = KeyCode.Less;
+            keyboard = KeyCode.Comma;
             break;
             
         case 3:

@@ -222,8 +222,8 @@ public class MenuController : MonoBehaviour
         if (tojamAlpha >= 1f)
         {
             tojamAlpha = 1f;
-            // Runs every frame while alpha is clamped at 1. WaitTOJAM stops the earlier pending
-            // wait first, so the one-second hold is timed from the last call.
+            // Runs every frame while alpha is clamped at 1. The waits are started by reference, so
+            // none is stopped by name: the first one to end turns the fade down one second in.
             WaitTOJAM(1f, false); //wait for others to change TOJAM logo
         }
 

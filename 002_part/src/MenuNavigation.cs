@@ -223,8 +223,8 @@ public class MenuNavigation : MonoBehaviour
 
 
     /// <summary>
-    /// Steps once right away, then repeats every 0.1 seconds while the axis is held. startedButton
-    /// is cleared inside the loop, so a quick tap leaves it set until the next held input.
+    /// Steps once, then after 0.1 seconds clears startedButton and ends, so while the axis is held
+    /// the next Update starts the next step: one step every 0.1 seconds.
     /// </summary>
     public IEnumerator DelayButtonChange(bool decrease)
     {
@@ -235,7 +235,7 @@ public class MenuNavigation : MonoBehaviour
             case NavDirection.Vertical:
                 UpdateColumn(decrease);
 
-                while (decrease ? LS_Y >= 0.9f || DP_Y >= 0.9f : LS_Y <= -0.9f || DP_Y <= -0.9f)
+                if (decrease ? LS_Y >= 0.9f || DP_Y >= 0.9f : LS_Y <= -0.9f || DP_Y <= -0.9f)
                 {
                     yield return new WaitForSeconds(0.1f);
                     startedButton = false;
@@ -246,7 +246,7 @@ public class MenuNavigation : MonoBehaviour
                 // next column and a negative one to the previous.
                 UpdateColumn(!decrease);
 
-                while (decrease ? LS_X >= 0.9f || DP_X >= 0.9f : LS_X <= -0.9f || DP_X <= -0.9f)
+                if (decrease ? LS_X >= 0.9f || DP_X >= 0.9f : LS_X <= -0.9f || DP_X <= -0.9f)
                 {
                     yield return new WaitForSeconds(0.1f);
                     startedButton = false;
@@ -256,14 +256,14 @@ public class MenuNavigation : MonoBehaviour
 
                 if (decrease)
                 {
-                    while (LS_X >= 0.9f || DP_X >= 0.9f)
+                    if (LS_X >= 0.9f || DP_X >= 0.9f)
                     {
                         UpdateColumn(!decrease);
                         yield return new WaitForSeconds(0.1f);
                         startedButton = false;
                     }
 
-                    while (LS_Y >= 0.9f || DP_Y >= 0.9f)
+                    if (LS_Y >= 0.9f || DP_Y >= 0.9f)
                     {
                         UpdateRow(decrease);
                         yield return new WaitForSeconds(0.1f);
@@ -273,14 +273,14 @@ public class MenuNavigation : MonoBehaviour
                 }
                 else
                 {
-                    while (LS_X <= -0.9f || DP_X <= -0.9f)
+                    if (LS_X <= -0.9f || DP_X <= -0.9f)
                     {
                         UpdateColumn(!decrease);
                         yield return new WaitForSeconds(0.1f);
                         startedButton = false;
                     }
 
-                    while (LS_Y <= -0.9f || DP_Y <= -0.9f)
+                    if (LS_Y <= -0.9f || DP_Y <= -0.9f)
                     {
                         UpdateRow(decrease);
                         yield return new WaitForSeconds(0.1f);
@@ -294,7 +294,7 @@ public class MenuNavigation : MonoBehaviour
     }
 
     /// <summary>
-    /// Clamps to the range 0 to rows.Length - 1.
+    /// Clamps to the range 0 to rows.Length - 1, and the column to the new row's last.
     /// </summary>
     void UpdateRow(bool decrease)
     {
@@ -314,6 +314,9 @@ public class MenuNavigation : MonoBehaviour
                 mRowIndex = RowMax();
             }
         }
+
+        if (mColumnIndex > ColumnMax(rows[mRowIndex]))
+            mColumnIndex = ColumnMax(rows[mRowIndex]);
     }
 
     /// <summary>

@@ -67,8 +67,9 @@ public class MultiplayerCameraManager : MonoBehaviour
 				screenTwo.rect = new Rect(1f, 0f, 0f, 1f);
 				break;
 			case Screens.ScreenTwo:
-				// Seeds rectX so the first swipe back to screen one starts from the right state.
-				rectX = 1f;
+				// Seeds rectW, so screen two shows at once and the first swipe back to screen one
+				// starts from it.
+				rectW = 1f;
 				screenOne.rect = new Rect(0f, 0f, 0f, 1f);
 				break;
 			}

@@ -125,7 +125,7 @@ public class TweenPathHandler : MonoBehaviour {
 			if(percentage >= 1) { 
 				if(!startSequential) {
 					startSequential = true; 
-					StartCoroutine(ShootObjectsSequentially());
+					StartCoroutine("ShootObjectsSequentially");
 				}
 			} else {
 				percentage += speed;
@@ -201,8 +201,6 @@ public class TweenPathHandler : MonoBehaviour {
 		}	
 
 		startSequential = false;
-		// The string overload only stops coroutines started by name; the one started by reference
-		// keeps running.
 		StopCoroutine("ShootObjectsSequentially");
 	}
 

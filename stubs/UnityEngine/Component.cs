@@ -40,10 +40,29 @@ namespace UnityEngine
             return co;
         }
 
-        // Stops only coroutines that were started by that name; the scripts start theirs by
-        // reference, so none is stopped this way.
+        // Starts the named method of this script, with its one argument if given.
+        public Coroutine StartCoroutine(string methodName, object value = null)
+        {
+            System.Reflection.MethodInfo method = null;
+            for (System.Type type = GetType(); method == null; type = type.BaseType)
+                method = type.GetMethod(methodName, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.NonPublic);
+            Coroutine co = StartCoroutine((IEnumerator)method.Invoke(this, value == null ? null : new[] { value }));
+            co.name = methodName;
+            return co;
+        }
+
+        // Stops only coroutines that were started by that name, not those started by reference.
         public void StopCoroutine(string methodName)
         {
+            foreach (Coroutine co in Engine.coroutines)
+            {
+                if (co.owner == this && co.name == methodName) co.done = true;
+            }
+        }
+
+        public void StopCoroutine(Coroutine routine)
+        {
+            routine.done = true;
         }
 
         public void StopAllCoroutines()
@@ -60,6 +79,7 @@ namespace UnityEngine
         internal readonly MonoBehaviour owner;
         internal readonly IEnumerator routine;
         internal bool done;
+        internal string name;
         int readyFrame;
         double readyTime;
 
