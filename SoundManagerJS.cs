@@ -1,6 +1,5 @@
 using System;
 using UnityEngine;
-using Boo.Lang.Runtime;
 
 [Serializable]
 [AddComponentMenu("Utils/Sound/SoundManagerJS")]
@@ -69,7 +68,7 @@ public class SoundManagerJS : MonoBehaviour
         }
 
         if (result == null)
-            Debug.LogError(RuntimeServices.op_Addition("Unable to find clip by the name ", clip));
+            Debug.LogError("Unable to find clip by the name " + clip);
 
         return result;
     }
