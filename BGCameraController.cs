@@ -7,7 +7,7 @@ public class BGCameraController : MonoBehaviour {
 	private float rotationZ;
 
 	void Awake() {
-		bgCamera = gameObject.GetComponent<Camera>() as Camera;
+		bgCamera = gameObject.GetComponent<Camera>();
 	}
 
 	/// <summary>
@@ -15,7 +15,7 @@ public class BGCameraController : MonoBehaviour {
 	/// </summary>
 	void Update() {
 		if(bgCamera != null) {
-			rotationZ += (0.005f);
+			rotationZ += 0.005f;
 			bgCamera.transform.localEulerAngles = new Vector3(0, 0, rotationZ);
 		}
 	}

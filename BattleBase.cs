@@ -281,7 +281,7 @@ public class BattleBase : MonoBehaviour
     {
         if (battle.playerOne == PlanetBase.Planet.Earth)
         {
-            Earth earth = ((Earth)battle.planetOne.GetComponent<Earth>());
+            Earth earth = battle.planetOne.GetComponent<Earth>();
             if (earth != null)
             {
                 earth.DoSinglePlayerAttackDamage(battleOne.playerTwo);
@@ -293,7 +293,7 @@ public class BattleBase : MonoBehaviour
     {
         if (battle.playerOne == PlanetBase.Planet.Saturn)
         {
-            Saturn saturn = ((Saturn)battle.planetOne.GetComponent<Saturn>());
+            Saturn saturn = battle.planetOne.GetComponent<Saturn>();
             if (saturn != null)
             {
                 saturn.SelfDestruct(battle.playerBar);
@@ -307,7 +307,7 @@ public class BattleBase : MonoBehaviour
     {
         if (screenOne.playerOne == PlanetBase.Planet.Uranus)
         {
-            Uranus uranus = ((Uranus)screenOne.planetOne.GetComponent<Uranus>());
+            Uranus uranus = screenOne.planetOne.GetComponent<Uranus>();
             if (uranus != null)
             {
                 string name = uranus.GetName();
@@ -321,7 +321,7 @@ public class BattleBase : MonoBehaviour
     {
         if (battle.playerOne == PlanetBase.Planet.Uranus)
         {
-            Uranus uranus = ((Uranus)battle.planetOne.GetComponent<Uranus>());
+            Uranus uranus = battle.planetOne.GetComponent<Uranus>();
             if (uranus != null)
             {
                 string name = uranus.GetName();
@@ -334,7 +334,7 @@ public class BattleBase : MonoBehaviour
     {
         if (battle.playerOne == PlanetBase.Planet.Pluto)
         {
-            Pluto pluto = ((Pluto)battle.planetOne.GetComponent<Pluto>());
+            Pluto pluto = battle.planetOne.GetComponent<Pluto>();
             if (pluto != null)
             {
                 pluto.Declassify(bar);
@@ -398,7 +398,7 @@ public class BattleBase : MonoBehaviour
         }
 
         return screen.GetLastingEffects(attack - 1) != 0 &&
-                !(screen.turnCounter > screen.GetLastingEffects(attack - 1));
+                screen.turnCounter <= screen.GetLastingEffects(attack - 1);
     }
 
     /// <summary>

@@ -443,8 +443,8 @@ public class BossBattleController : BattleBase
 		if (battleOne.bossHealth == 0 || battleOne.playerHealth == 0) {
 			// Both flags can be set on the same frame, in which case Update runs both death
 			// handlers.
-			battleOne.isBossDeath = ((battleOne.bossHealth == 0) ? true : false);
-			battleOne.isPlayerDeath = ((battleOne.playerHealth == 0) ? true : false);
+			battleOne.isBossDeath = battleOne.bossHealth == 0;
+			battleOne.isPlayerDeath = battleOne.playerHealth == 0;
 			ChangeState(BattleState.Death);
 		}
 	}

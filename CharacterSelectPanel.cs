@@ -489,12 +489,10 @@ public class CharacterSelectPanel : MonoBehaviour
 	
 	private PlanetBase.Planet RandomPlanet()
 	{
-		PlanetBase.Planet temp = PlanetBase.Planet.Max;
 		// The integer overload excludes the upper bound, so this yields enum values 0 to 7 and
 		// never Max.
 		int i = Random.Range(0, 8);
-		temp = (PlanetBase.Planet)i;
-		return temp;
+		return (PlanetBase.Planet)i;
 	}
 
 	private void Back()

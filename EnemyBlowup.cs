@@ -70,8 +70,7 @@ public class EnemyBlowup : MonoBehaviour
 		if (!dontRotate)
 		{
 			//Adds some rotation so they are more interesting
-			Vector3 zRot = new Vector3(0f, 0f, zrot);
-			gameObject.transform.Rotate(zRot);
+			gameObject.transform.Rotate(new Vector3(0f, 0f, zrot));
 		}
 	}
 	

@@ -76,7 +76,7 @@ public class MenuController : MonoBehaviour
             GameManager.Instance.canReset = true;
             // Clears every registered scene except the menu, so returning here from a level leaves
             // nothing behind.
-            GameManager.Instance.DeleteAllExcept("Menu");
+            GameManager.Instance.DeleteAllExcept(GMBase.MENU);
         }
 
 

@@ -217,8 +217,7 @@ public class MenuNavigation : MonoBehaviour
     /// </summary>
     public void MoveHightlight(Transform highlight, Transform button)
     {
-        Vector3 position = new Vector3(button.position.x, button.position.y, button.position.z - 0.01f);
-        highlight.position = position;
+        highlight.position = new Vector3(button.position.x, button.position.y, button.position.z - 0.01f);
     }
 
 

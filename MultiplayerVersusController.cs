@@ -61,7 +61,7 @@ public class MultiplayerVersusController : BattleBase
 
     bool IsChooseRestart ()
     {
-        return (mChooseState == ChoosePlanetState.Restart ? true : false);
+        return mChooseState == ChoosePlanetState.Restart;
     }
 
     void Awake ()
@@ -492,8 +492,8 @@ public class MultiplayerVersusController : BattleBase
         Vector3 planetTwoScale = new Vector3 (0.85f, 0.85f, 1f);
 
         // Jupiter and Saturn are shown at 0.63 scale in the picker; other planets use 0.85.
-        bool exceptionOne = (plan1 == PlanetBase.Planet.Jupiter || plan1 == PlanetBase.Planet.Saturn ? true : false);
-        bool exceptionTwo = (plan2 == PlanetBase.Planet.Jupiter || plan2 == PlanetBase.Planet.Saturn ? true : false);
+        bool exceptionOne = (plan1 == PlanetBase.Planet.Jupiter || plan1 == PlanetBase.Planet.Saturn);
+        bool exceptionTwo = (plan2 == PlanetBase.Planet.Jupiter || plan2 == PlanetBase.Planet.Saturn);
 
         if (exceptionOne)
             planetOneScale = new Vector3 (0.63f, 0.63f, 1f);

@@ -146,37 +146,25 @@ public class PlanetBase : MonoBehaviour
 	//Gets attack name from index
 	public string GetAttackName(int attack)
 	{
-		string result = string.Empty;
-		
 		// An empty name is shown as "N/A".
 		if (attacks[attack].attackName == string.Empty)
 		{
-			return result = "N/A";
+			return "N/A";
 		}
 		
-		result = attacks[attack].attackName; 
-		
-		return result;
+		return attacks[attack].attackName;
 	}
 	
 	//Gets attack damage from index
 	public float GetAttackDamage(int attack)
 	{
-		float result = 0f;
-		
-		result = attacks[attack].attackDamage; 
-	
-		return result;
+		return attacks[attack].attackDamage;
 	}
 	
 	//Gets additional attack damage from index
 	public float GetAdditionalAttackDamage(int attack)
 	{
-		float result = 0f;
-		
-		result = attacks[attack].additionalDamage; 
-		
-		return result;
+		return attacks[attack].additionalDamage;
 	}
 	
 	//Gets which modifier this attack has
@@ -199,31 +187,19 @@ public class PlanetBase : MonoBehaviour
 	//Gets the cool down from attack index
 	public int GetCoolDown(int attack)
 	{
-		int result = 0;
-		
-		result = attacks[attack].coolDown; 
-		
-		return result;
+		return attacks[attack].coolDown;
 	}
 	//How long this attack lasts for
 	public int GetDamageLastsFor(int attack)
 	{
-		int result = 0;
-		
-		result = attacks[attack].doesDamageFor; 
-		
-		return result;
+		return attacks[attack].doesDamageFor;
 	}
 	
 	//Gets the damage modifier from attack index
 	public float GetDamageModifier(int attack)
 	{
-		float result = 0f;
-		
 		// Returns the offset from 1.0. For example, a reduceDamageBy of 0.8 gives -0.2.
-		result = attacks[attack].reduceDamageBy - 1.0f; 
-		
-		return result;
+		return attacks[attack].reduceDamageBy - 1.0f;
 	}
 	
 	//Used in math functions when a 10% damage or shield modifier is in play

@@ -115,15 +115,10 @@ public class TweenPathController : MonoBehaviour {
 	}
 
 	public PathTypes RandomPath() {
-		PathTypes randomPath = PathTypes.Wave;
-
-		int randomNum = -1;
 		// The integer overload excludes the upper bound, so results are 0 to 8 and the last enum
 		// value is never picked.
-		randomNum = UnityEngine.Random.Range(0, 9);
-		randomPath = (PathTypes)randomNum;
-	
-		return randomPath;	
+		int randomNum = UnityEngine.Random.Range(0, 9);
+		return (PathTypes)randomNum;
 	}
 
 	#endregion
