@@ -215,15 +215,15 @@ public class BattleBase : MonoBehaviour
 
     public IEnumerator FlashFight()
     {
-        string temp = "FIGHT!";
+        string fightText = "FIGHT!";
         // The text shows for 0.2 s, hides for 0.2 s, then shows for 0.8 s after a 0.2 s lead-in,
         // about 1.4 s in all. Only then is navigation enabled.
         yield return new WaitForSeconds(0.2f);
-        message.Text = temp;
+        message.Text = fightText;
         yield return new WaitForSeconds(0.2f);
         message.Text = string.Empty;
         yield return new WaitForSeconds(0.2f);
-        message.Text = temp;
+        message.Text = fightText;
         yield return new WaitForSeconds(0.8f);
         message.Text = string.Empty;
 
@@ -352,27 +352,27 @@ public class BattleBase : MonoBehaviour
 
         Vector3 position = Vector3.zero;
         Quaternion rotation = Quaternion.identity;
-        GameObject g = null;
+        GameObject planetObject = null;
         if (isBoss)
         {
             // The explosion is placed at the boss or player transform, while the planet object
             // itself is the one destroyed.
-            g = battle.planetTwo.gameObject;
+            planetObject = battle.planetTwo.gameObject;
             position = battle.boss.transform.position;
             rotation = battle.boss.transform.rotation;
         }
 
         else
         {
-            g = battle.planetOne.gameObject;
+            planetObject = battle.planetOne.gameObject;
             position = battle.player.transform.position;
             rotation = battle.player.transform.rotation;
         }
 
-        GameObject temp = Instantiate(explosion, position, rotation) as GameObject;
-        Destroy(g);
+        GameObject explosionObject = Instantiate(explosion, position, rotation) as GameObject;
+        Destroy(planetObject);
         // The explosion is parented to this battle object so it stays under it in the hierarchy.
-        temp.transform.parent = this.transform;
+        explosionObject.transform.parent = this.transform;
     }
 
     // Utility methods

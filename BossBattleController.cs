@@ -428,12 +428,12 @@ public class BossBattleController : BattleBase
 		SoundManager.Instance.Play("Victory_Theme");
 
 		// Progress the level so we know what the next boss will be when we come back
-		int planetParse = (int)(battleOne.playerTwo);
+		int planetValue = (int)(battleOne.playerTwo);
 		// Turns the planet enum into the level select's index, which leaves Earth out: values below
 		// 2 pass through unchanged and the rest shift down by one; then one more is added for the
 		// next planet. For example, Mars (3) saves 3 and Jupiter (4) saves 4.
-		int realParse = (planetParse < 2) ? planetParse : (planetParse - 1);
-		GameManager.Instance.SaveProgress(realParse + 1); // unlocks the next planet
+		int levelIndex = (planetValue < 2) ? planetValue : (planetValue - 1);
+		GameManager.Instance.SaveProgress(levelIndex + 1); // unlocks the next planet
 
 		Wait(13.5f, BattleState.NextLevel);
 	}

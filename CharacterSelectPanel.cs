@@ -123,7 +123,7 @@ public class CharacterSelectPanel : MonoBehaviour
 	{
 		Debug.Log("Started cross checking");
 		mCrossCheckingFinished = false;
-		List<PlanetBase.Planet> mTempList = new List<PlanetBase.Planet>();
+		List<PlanetBase.Planet> allPicks = new List<PlanetBase.Planet>();
 		int noMatches = 0;
 		int count = 3;
 		int checkState = 0;
@@ -142,7 +142,7 @@ public class CharacterSelectPanel : MonoBehaviour
 			}
 			else if (checkState == 0)
 			{
-				mTempList.Clear();
+				allPicks.Clear();
 				
 				// Waits in 0.1 s steps until the nested check has finished before the next list
 				// starts.
@@ -160,12 +160,12 @@ public class CharacterSelectPanel : MonoBehaviour
 				
 				for (int i = 0; i < playerOne.Count; i++)
 				{
-					mTempList.Add(playerOne[i]);
+					allPicks.Add(playerOne[i]);
 				}
 				
 				for (int i = 0; i < playerTwo.Count; i++)
 				{
-					mTempList.Add(playerTwo[i]);
+					allPicks.Add(playerTwo[i]);
 				}
 				
 				yield return new WaitForSeconds(0.1f);
@@ -174,12 +174,12 @@ public class CharacterSelectPanel : MonoBehaviour
 			}
 			else if (mCheckingFinished)
 			{
-				for (int i = 0; i < mTempList.Count; i++)
+				for (int i = 0; i < allPicks.Count; i++)
 				{
 					if (checkState == 1) { continue; }
 					
 					// A count of 1 means the planet appears only once in the combined six.
-					int temp = CompareItemToList(mTempList[i], mTempList);
+					int temp = CompareItemToList(allPicks[i], allPicks);
 					
 					if (temp > 1)
 					{
@@ -212,7 +212,7 @@ public class CharacterSelectPanel : MonoBehaviour
 	private IEnumerator CheckForDuplicates(List<PlanetBase.Planet> list)
 	{
 		mCheckingFinished = false;
-		List<PlanetBase.Planet> mTempList = new List<PlanetBase.Planet>();
+		List<PlanetBase.Planet> draws = new List<PlanetBase.Planet>();
 		int noMatches = 0;
 		int checkState = -1;
 		
@@ -226,16 +226,16 @@ public class CharacterSelectPanel : MonoBehaviour
 			
 			if (checkState == -1)
 			{
-				mTempList.Clear();
+				draws.Clear();
 				for (int i = 0; i < list.Count; i++)
 				{
 					if (list[i] == PlanetBase.Planet.Max)
 					{
-						mTempList.Add(list[i]);
+						draws.Add(list[i]);
 					}
 				}
 				
-				if (mTempList.Count == 0)
+				if (draws.Count == 0)
 				{
 					noMatches = count;
 					break;
@@ -243,23 +243,23 @@ public class CharacterSelectPanel : MonoBehaviour
 				
 				// With all three slots random, slot 0 is filled directly, so only two draws take
 				// part in the checks.
-				if (mTempList.Count == 3)
+				if (draws.Count == 3)
 				{
 					list[0] = RandomPlanet();
-					mTempList.RemoveAt(0);
+					draws.RemoveAt(0);
 				}
 				
-				for (int i = 0; i < mTempList.Count; i++)
+				for (int i = 0; i < draws.Count; i++)
 				{
-					mTempList[i] = RandomPlanet();
+					draws[i] = RandomPlanet();
 				}
 				
-				if (mTempList.Count > 1)
+				if (draws.Count > 1)
 				{
 					count = 7;
 				}
 				
-				if (mTempList.Count > 2)
+				if (draws.Count > 2)
 				{
 					count = 10;
 				}
@@ -269,16 +269,16 @@ public class CharacterSelectPanel : MonoBehaviour
 			}
 			else
 			{
-				if (mTempList.Count == 0)
+				if (draws.Count == 0)
 				{
 					break;
 				}
 				
-				if (mTempList.Count > 1)
+				if (draws.Count > 1)
 				{
-					for (int i = 0; i < mTempList.Count; i++)
+					for (int i = 0; i < draws.Count; i++)
 					{
-						int temp = CompareItemToList(mTempList[i], mTempList);
+						int temp = CompareItemToList(draws[i], draws);
 						if (temp > 1)
 						{
 							checkState = -1;
@@ -287,11 +287,11 @@ public class CharacterSelectPanel : MonoBehaviour
 					}
 				}
 				
-				for (int i = 0; i < mTempList.Count; i++)
+				for (int i = 0; i < draws.Count; i++)
 				{
 					if (checkState == -1) { continue; }
 					
-					int temp = CompareItemToList(mTempList[i], list);
+					int temp = CompareItemToList(draws[i], list);
 					
 					if (temp > 0)
 					{
@@ -313,10 +313,10 @@ public class CharacterSelectPanel : MonoBehaviour
 		{
 			if (list[i] == PlanetBase.Planet.Max)
 			{
-				for (int j = 0; j < mTempList.Count; j++)
+				for (int j = 0; j < draws.Count; j++)
 				{
-					list[i] = mTempList[j];
-					mTempList.RemoveAt(j);
+					list[i] = draws[j];
+					draws.RemoveAt(j);
 				}
 			}
 		}

@@ -33,20 +33,20 @@ public class CreditsPanel : MonoBehaviour
 		// index, e.g. i=3 gives "Container03" and i=12 gives "Container12".
 		length = list.transform.GetChildCount() - 1;
 		list.sceneItems = new GameObject[length];
-		string c = "Container0";
+		string prefix = "Container0";
 
 		for (int i = 0; i < length; i++)
 		{
 			if (i < 10)
 			{
-				c = "Container0";
+				prefix = "Container0";
 			}
 			else
 			{
-				c = "Container";
+				prefix = "Container";
 			}
-			list.sceneItems[i] = GameObject.Find(c + i);
-			list.AddItem(GameObject.Find(c + i));
+			list.sceneItems[i] = GameObject.Find(prefix + i);
+			list.AddItem(GameObject.Find(prefix + i));
 		}
 
 		// Called after all items are added, so the list lays them out before scrolling starts.

@@ -7,7 +7,7 @@ public class DestroyAfterTime : MonoBehaviour
 	/// <summary>
 	/// The lifetime in seconds.
 	/// </summary>
-	float timeLeft = 4f;
+	float lifetime = 4f;
 	
 	//Starts coroutine to self destruct..
 	void Start()
@@ -18,7 +18,7 @@ public class DestroyAfterTime : MonoBehaviour
 	//Destroys object after 4 seconds
 	IEnumerator TimeToDestroy()
 	{
-		yield return new WaitForSeconds(timeLeft);
+		yield return new WaitForSeconds(lifetime);
 		Destroy(gameObject);
 	}
 }

@@ -33,20 +33,20 @@ public class EndCredits : MonoBehaviour
 
 		length = list.transform.GetChildCount() - 1;
 		list.sceneItems = new GameObject[length];
-		string c = "Container0";
+		string prefix = "Container0";
 
 		for (int i = 0; i < length; i++)
 		{
 			if (i < 10)
 			{
-				c = "Container0";
+				prefix = "Container0";
 			}
 			else
 			{
-				c = "Container";
+				prefix = "Container";
 			}
-			list.sceneItems[i] = GameObject.Find(c + i);
-			list.AddItem(GameObject.Find(c + i));
+			list.sceneItems[i] = GameObject.Find(prefix + i);
+			list.AddItem(GameObject.Find(prefix + i));
 		}
 
 		list.ScrollPosition = 0f;

@@ -57,11 +57,11 @@ public class InputController : InputBase
     public KeyCode GetStart_Pause()
     {
         KeyCode contPause = KeyCode.Joystick1Button7;
-        KeyCode keypause = KeyCode.P;
+        KeyCode keyPause = KeyCode.P;
 
         if (GameManager.Instance.IsControllerConnected)
             return contPause;
         else
-            return keypause;
+            return keyPause;
     }
 }

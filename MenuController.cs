@@ -146,18 +146,18 @@ public class MenuController : MonoBehaviour
     /// </summary>
     void ShowGoat()
     {
-        float newX = 0f;
-        newX += Time.smoothDeltaTime * 4f;
+        float deltaY = 0f;
+        deltaY += Time.smoothDeltaTime * 4f;
 
-        goat.localPosition = new Vector3(goat.localPosition.x, goat.localPosition.y + newX, goat.localPosition.z);
+        goat.localPosition = new Vector3(goat.localPosition.x, goat.localPosition.y + deltaY, goat.localPosition.z);
     }
 
     void HideGoat()
     {
-        float newX = 0f;
-        newX -= Time.smoothDeltaTime * 4f;
+        float deltaY = 0f;
+        deltaY -= Time.smoothDeltaTime * 4f;
 
-        goat.localPosition = new Vector3(goat.localPosition.x, goat.localPosition.y + newX, goat.localPosition.z);
+        goat.localPosition = new Vector3(goat.localPosition.x, goat.localPosition.y + deltaY, goat.localPosition.z);
 
     }
 

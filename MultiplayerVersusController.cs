@@ -22,8 +22,8 @@ public class MultiplayerVersusController : BattleBase
     /// Spawn points inside the planet picker panel. BringInPlanets sets them and ClearPlanetPanel
     /// clears them.
     /// </summary>
-    Transform nPlanetOne;
-    Transform nPlanetTwo;
+    Transform mPlanetSpawnLeft;
+    Transform mPlanetSpawnRight;
 
     [System.Serializable]
     public class MultiplayerPlanets
@@ -438,21 +438,21 @@ public class MultiplayerVersusController : BattleBase
         Transform panel1 = battle.panelManager.CurrentPanel.transform.GetChild (1);
         Transform panel2 = battle.panelManager.CurrentPanel.transform.GetChild (2);
 
-        nPlanetOne = panel1.FindChild ("PlanetSpawn_Left");
-        nPlanetTwo = panel2.FindChild ("PlanetSpawn_Right");
+        mPlanetSpawnLeft = panel1.FindChild ("PlanetSpawn_Left");
+        mPlanetSpawnRight = panel2.FindChild ("PlanetSpawn_Right");
 
         // A knocked-out planet's panel is hidden so it is not offered as a choice.
-        if (mpPlanets [(CurrentIndex (mpPlanets, currentIndex) [0])].health <= 0.0f)
+        if (mpPlanets [(OtherIndices (mpPlanets, currentIndex) [0])].health <= 0.0f)
             ObjectManager.Set_Active (panel1.gameObject, false);
         else if (!ObjectManager.active_(panel1.gameObject))
             ObjectManager.Set_Active (panel1.gameObject, true);
 
-        if (mpPlanets [(CurrentIndex (mpPlanets, currentIndex) [1])].health <= 0.0f)
+        if (mpPlanets [(OtherIndices (mpPlanets, currentIndex) [1])].health <= 0.0f)
             ObjectManager.Set_Active (panel2.gameObject, false);
         else if (!ObjectManager.active_(panel2.gameObject))
             ObjectManager.Set_Active (panel2.gameObject, true);
 
-        if (nPlanetOne == null || nPlanetTwo == null)
+        if (mPlanetSpawnLeft == null || mPlanetSpawnRight == null)
         {
             Debug.LogError ("Couldn't find transforms to spawn other planets.");
             return;
@@ -465,28 +465,28 @@ public class MultiplayerVersusController : BattleBase
     {
         // Example: with slot 1 on the field, the left spawn shows slot 0 and the right spawn shows
         // slot 2.
-        PlanetBase.Planet plan1 = mpPlanets [(CurrentIndex (mpPlanets, currentIndex) [0])].type;
-        PlanetBase.Planet plan2 = mpPlanets [(CurrentIndex (mpPlanets, currentIndex) [1])].type;
+        PlanetBase.Planet plan1 = mpPlanets [(OtherIndices (mpPlanets, currentIndex) [0])].type;
+        PlanetBase.Planet plan2 = mpPlanets [(OtherIndices (mpPlanets, currentIndex) [1])].type;
 
         // Destroy is deferred to the end of the frame, so the child count stays fixed while this
         // loop runs and every old child is removed.
-        if (nPlanetOne.GetChildCount () > 0)
+        if (mPlanetSpawnLeft.GetChildCount () > 0)
         {
-            for (int i = 0; i < nPlanetOne.GetChildCount (); ++i)
-                Destroy (nPlanetOne.GetChild (i).gameObject);
+            for (int i = 0; i < mPlanetSpawnLeft.GetChildCount (); ++i)
+                Destroy (mPlanetSpawnLeft.GetChild (i).gameObject);
         }
 
-        if (nPlanetTwo.GetChildCount () > 0)
+        if (mPlanetSpawnRight.GetChildCount () > 0)
         {
-            for (int i = 0; i < nPlanetTwo.GetChildCount (); ++i)
-                Destroy (nPlanetTwo.GetChild (i).gameObject);
+            for (int i = 0; i < mPlanetSpawnRight.GetChildCount (); ++i)
+                Destroy (mPlanetSpawnRight.GetChild (i).gameObject);
         }
 
-        if (mpPlanets [(CurrentIndex (mpPlanets, currentIndex) [0])].health > 0.0f)
-            mPlanetBaseOne = battle.InstantiatePlanet ("MP", plan1, nPlanetOne, false);
+        if (mpPlanets [(OtherIndices (mpPlanets, currentIndex) [0])].health > 0.0f)
+            mPlanetBaseOne = battle.InstantiatePlanet ("MP", plan1, mPlanetSpawnLeft, false);
 
-        if (mpPlanets [(CurrentIndex (mpPlanets, currentIndex) [1])].health > 0.0f)
-            mPlanetBaseTwo = battle.InstantiatePlanet ("MP", plan2, nPlanetTwo, false);
+        if (mpPlanets [(OtherIndices (mpPlanets, currentIndex) [1])].health > 0.0f)
+            mPlanetBaseTwo = battle.InstantiatePlanet ("MP", plan2, mPlanetSpawnRight, false);
 
         Vector3 planetOneScale = new Vector3 (0.85f, 0.85f, 1f);
         Vector3 planetTwoScale = new Vector3 (0.85f, 0.85f, 1f);
@@ -509,15 +509,15 @@ public class MultiplayerVersusController : BattleBase
     }
 
     /// <summary>
-    /// Lists every slot index except mIndex, in ascending order. With 3 slots and mIndex 2 it
-    /// returns [0, 1]. An out-of-range mIndex returns all slots.
+    /// Lists every slot index except excludedIndex, in ascending order. With 3 slots and
+    /// excludedIndex 2 it returns [0, 1]. An out-of-range excludedIndex returns all slots.
     /// </summary>
-    List<int> CurrentIndex (MultiplayerPlanets[] mpPlanets, int mIndex)
+    List<int> OtherIndices (MultiplayerPlanets[] mpPlanets, int excludedIndex)
     {
         List<int> indexList = new List<int>();
 
         for (int i = 0; i < mpPlanets.Length; ++i)
-            if (i != mIndex)
+            if (i != excludedIndex)
                 indexList.Add(i);
 
         return indexList;
@@ -529,7 +529,7 @@ public class MultiplayerVersusController : BattleBase
         // keeps that health when chosen again.
         mpPlanetOne [mPlanetOneIndex].health = battleOne.playerBar.amount;
 
-        int oneIndex = CurrentIndex (mpPlanetOne, mPlanetOneIndex) [0];
+        int oneIndex = OtherIndices (mpPlanetOne, mPlanetOneIndex) [0];
 
         // A press on a knocked-out planet is ignored.
         if (mpPlanetOne [oneIndex].health <= 0.0f)
@@ -542,7 +542,7 @@ public class MultiplayerVersusController : BattleBase
     {
         mpPlanetOne [mPlanetOneIndex].health = battleOne.playerBar.amount;
 
-        int twoIndex = CurrentIndex (mpPlanetOne, mPlanetOneIndex) [1];
+        int twoIndex = OtherIndices (mpPlanetOne, mPlanetOneIndex) [1];
 
         if (mpPlanetOne [twoIndex].health <= 0.0f)
             return;
@@ -554,7 +554,7 @@ public class MultiplayerVersusController : BattleBase
     {
         mpPlanetTwo [mPlanetTwoIndex].health = battleTwo.playerBar.amount;
 
-        int fourIndex = CurrentIndex (mpPlanetTwo, mPlanetTwoIndex) [0];
+        int fourIndex = OtherIndices (mpPlanetTwo, mPlanetTwoIndex) [0];
 
         if (mpPlanetTwo [fourIndex].health <= 0.0f)
             return;
@@ -566,7 +566,7 @@ public class MultiplayerVersusController : BattleBase
     {
         mpPlanetTwo [mPlanetTwoIndex].health = battleTwo.playerBar.amount;
 
-        int fiveIndex = CurrentIndex (mpPlanetTwo, mPlanetTwoIndex) [1];
+        int fiveIndex = OtherIndices (mpPlanetTwo, mPlanetTwoIndex) [1];
 
         if (mpPlanetTwo [fiveIndex].health <= 0.0f)
             return;
@@ -692,8 +692,8 @@ public class MultiplayerVersusController : BattleBase
         if (mPlanetBaseTwo != null)
             Destroy (mPlanetBaseTwo.gameObject);
 
-        nPlanetOne = null;
-        nPlanetTwo = null;
+        mPlanetSpawnLeft = null;
+        mPlanetSpawnRight = null;
 
         mPlanetBaseOne = null;
         mPlanetBaseTwo = null;
